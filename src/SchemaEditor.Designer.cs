@@ -241,7 +241,6 @@ namespace Brilerex.Utilities.FileParser
             // okButton
             // 
             resources.ApplyResources(this.okButton, "okButton");
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Name = "okButton";
             this.okButton.UseVisualStyleBackColor = true;
             this.okButton.Click += new System.EventHandler(this.okButton_Click);
@@ -319,6 +318,7 @@ namespace Brilerex.Utilities.FileParser
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ControlBox = false;
+            this.KeyPreview = true;
             this.Controls.Add(this.tablesTreeView);
             this.Controls.Add(this.tableNameTextBox);
             this.Controls.Add(this.tableNameLabel);

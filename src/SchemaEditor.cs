@@ -279,6 +279,9 @@ namespace Brilerex.Utilities.FileParser
             {
                 int rowIndex = fieldsDataGridView.SelectedCells[0].RowIndex;
                 int colIndex = fieldsDataGridView.SelectedCells[0].ColumnIndex;
+                // The field's node goes with it, so node names stay equal to the field names.
+                string fieldName = displayedDescriptor.TextFields[rowIndex].Name;
+                tablesTreeView.Nodes[displayedDescriptor.Name].Nodes.RemoveByKey(fieldName);
                 displayedDescriptor.TextFields.RemoveAt(rowIndex);                
                 // RowCount is reduced to match the list before a row is selected again, so the
                 // selection never points past the end.
@@ -366,13 +369,18 @@ namespace Brilerex.Utilities.FileParser
                     // ToString.
                     if (!e.FormattedValue.Equals(string.Empty))
                     {
-                        // The format is checked by building a preview with it. Only a null result,
-                        // meaning the formatting threw, rejects the edit.
+                        // The typed format is checked by building a preview with it. Only a null
+                        // result, meaning the formatting threw, rejects the edit. The stored format
+                        // is put back, and CellValuePushed stores an accepted one.
+                        TextField field = displayedDescriptor.TextFields[e.RowIndex];
+                        string storedFormat = field.Format;
+                        field.Format = e.FormattedValue.ToString();
                         if (GeneratePreview(e.RowIndex) == null)
                         {
                             fieldsDataGridView.Rows[e.RowIndex].ErrorText = "Invalid formatting string.";
                             cancelEdit = true;
                         }
+                        field.Format = storedFormat;
                     }
                     break;
             }
@@ -419,6 +427,7 @@ namespace Brilerex.Utilities.FileParser
             // string while it is null.
             selectedSchema.FilePath = schemaPath;
 
+            DialogResult = DialogResult.OK;
             Close();
         }
 

@@ -12,7 +12,7 @@ namespace Brilerex.Utilities.FileParser{
 	/// </summary>
 	internal class TextFieldSchema{
     
-    private List<TableDescriptor> tableDescriptors;
+    private List<TableDescriptor> tableDescriptors = new List<TableDescriptor>();
     
     private string filePath = string.Empty;
     /// <summary>
