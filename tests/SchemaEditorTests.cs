@@ -85,7 +85,7 @@ namespace Brilerex.Utilities.FileParser.Tests
                 Assert.Equal(".", Find<TextBox>(editor, "decimalSymbolTextBox").Text);
                 Assert.Equal(",", Find<TextBox>(editor, "groupingSymbolTextBox").Text);
                 Assert.Equal("Windows-1252", Find<ComboBox>(editor, "encodingComboBox").Text);
-                Assert.Equal(0, Find<TreeView>(editor, "tablesTreeView").Nodes.Count);
+                Assert.Empty(Find<TreeView>(editor, "tablesTreeView").Nodes);
                 Assert.Equal(string.Empty, editor.SchemaFilePath);
             }
         }
@@ -179,7 +179,7 @@ namespace Brilerex.Utilities.FileParser.Tests
 
                 tree.SelectedNode = tree.Nodes[1];
                 ClickMenu(tree, "deleteTableStripMenuItem");
-                Assert.Equal(1, tree.Nodes.Count);
+                Assert.Single(tree.Nodes);
 
                 // New table is offered only while every table has a marker.
                 ContextMenuStrip menu = tree.ContextMenuStrip;
