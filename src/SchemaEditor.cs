@@ -94,15 +94,15 @@ namespace Brilerex.Utilities.FileParser
                     groupingSymbolTextBox.Text = selectedSchema.GroupingSymbol.ToString();
                 }
 
-                // An empty encoding defaults to "Windows-1252". This selects an entry only if the
-                // encoding list built above contains that exact name.
+                // An empty encoding defaults to "Windows-1252". This selects the entry of the
+                // encoding list built above whose name matches in any case.
                 if (selectedSchema.FileEncoding.Equals(string.Empty))
                 {
-                    encodingComboBox.SelectedItem = "Windows-1252";
+                    encodingComboBox.SelectedIndex = encodingComboBox.FindStringExact("Windows-1252");
                 }
                 else
                 {
-                    encodingComboBox.SelectedItem = selectedSchema.FileEncoding;
+                    encodingComboBox.SelectedIndex = encodingComboBox.FindStringExact(selectedSchema.FileEncoding);
                 }
             }
             else
@@ -339,6 +339,14 @@ namespace Brilerex.Utilities.FileParser
             switch (col.DataPropertyName)
             {
                 case "Name":
+                    // A blank name is refused, because the schema would not load again with it.
+                    if (e.FormattedValue.ToString().Trim().Length == 0)
+                    {
+                        cancelEdit = true;
+                        fieldsDataGridView.Rows[e.RowIndex].ErrorText = "Field names must not be blank.";
+                        break;
+                    }
+
                     for (int i = 0; i < displayedDescriptor.TextFields.Count; i++)
                     {
                         // The grid value is compared with every other field name in the shown
@@ -408,7 +416,8 @@ namespace Brilerex.Utilities.FileParser
                 Directory.CreateDirectory(schemaFolder);
             }
 
-            // Saving stops at the first table with no fields. The settings copied by
+            // Saving stops at the first table with no fields, or for fixed width with a field of no
+            // length, which the saved schema could not load again. The settings copied by
             // SetSchemaValues stay in memory, and the dialog stays open.
             foreach (TableDescriptor descriptor in selectedSchema.TableDescriptors)
             {
@@ -418,6 +427,17 @@ namespace Brilerex.Utilities.FileParser
                         MessageBoxIcon.Error);
 
                     return;
+                }
+
+                foreach (TextField field in descriptor.TextFields)
+                {
+                    if (selectedSchema.FileFormat == FileFormat.FixedWidth && field.Length <= 0)
+                    {
+                        MessageBox.Show("Field lengths must be positive integers.", "Field: " + field.Name,
+                            MessageBoxButtons.OK, MessageBoxIcon.Error);
+
+                        return;
+                    }
                 }
             }
 
@@ -489,10 +509,12 @@ namespace Brilerex.Utilities.FileParser
                 return;
             }
 
-            // If no table descriptors exist disable delete and dont bother checking for outstanding marker
+            // If no table descriptors exist disable delete. A new table is offered unless a table has
+            // an empty marker, as checked below.
             if (selectedSchema.TableDescriptors == null || selectedSchema.TableDescriptors.Count == 0 ||
                 tablesTreeView.SelectedNode == null)
             {
+                newTableStripMenuItem.Enabled = selectedSchema.GetDescriptorForMarker(string.Empty) == null;
                 deleteTableStripMenuItem.Enabled = false;
                 return;
             }
@@ -528,9 +550,14 @@ namespace Brilerex.Utilities.FileParser
                 if (selectedSchema.TableDescriptors != null)
                 {
                     // The default name uses the count plus one, so with 2 tables the new one is
-                    // "Table3" with the second argument "tb3". After deletions this can repeat a
-                    // name that is already used.
+                    // "Table3" with the second argument "tb3". After deletions it counts up past a
+                    // name or marker that is already used.
                     counter = selectedSchema.TableDescriptors.Count + 1;
+                    while (selectedSchema.GetDescriptorForTable("Table" + counter) != null ||
+                        selectedSchema.GetDescriptorForMarker("tb" + counter) != null)
+                    {
+                        counter++;
+                    }
                 }
 
                 TableDescriptor newTableDescriptor = selectedSchema.CreateNewDescriptor("Table" + counter,
@@ -1090,11 +1117,11 @@ namespace Brilerex.Utilities.FileParser
 
                 if (selectedSchema.FileEncoding.Equals(string.Empty))
                 {
-                    encodingComboBox.SelectedItem = "Windows-1252";
+                    encodingComboBox.SelectedIndex = encodingComboBox.FindStringExact("Windows-1252");
                 }
                 else
                 {
-                    encodingComboBox.SelectedItem = selectedSchema.FileEncoding;
+                    encodingComboBox.SelectedIndex = encodingComboBox.FindStringExact(selectedSchema.FileEncoding);
                 }
             }
             else

@@ -327,8 +327,9 @@ namespace Brilerex.Utilities.FileParser{
       // CreateNewDescriptor are dropped.
       this.tableDescriptors = new List<TableDescriptor>();
 
-      // Every child of FILE is read as a table, and its element name is not checked.
+      // Every child of FILE but a comment is read as a table, and its element name is not checked.
       foreach(XmlNode tableNode in fileNode.ChildNodes){
+        if(tableNode.NodeType == XmlNodeType.Comment) continue;
         
         string name = null;
         string marker = null;
@@ -355,9 +356,10 @@ namespace Brilerex.Utilities.FileParser{
 
         XmlNodeList fieldNodes = tableNode.ChildNodes;
         foreach(XmlNode fieldNode in fieldNodes){
+          if(fieldNode.NodeType == XmlNodeType.Comment) continue;
           
           if(fieldNode.Name != "FIELD"){
-            throw new NotSupportedException("The node '" + fieldNode + "' is not supported.");
+            throw new NotSupportedException("The node '" + fieldNode.Name + "' is not supported.");
           }
       
           // Field defaults: String type, not quoted, length 0, right aligned, no format.

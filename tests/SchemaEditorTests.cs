@@ -13,7 +13,7 @@ namespace Brilerex.Utilities.FileParser.Tests
     public class SchemaEditorTests : IDisposable
     {
         private const string OrdersSchema =
-            "<FILE FileFormat=\"FixedWidth\" QuoteCharacter=\"'\" DecimalSymbol=\",\" GroupingSymbol=\".\" FileEncoding=\"utf-8\">" +
+            "<FILE FileFormat=\"FixedWidth\" QuoteCharacter=\"'\" DecimalSymbol=\",\" GroupingSymbol=\".\" FileEncoding=\"UTF-8\">" +
             "<TABLE Name=\"Orders\" Marker=\"O\">" +
             "<FIELD Name=\"Id\" DataType=\"Int32\" Length=\"5\" />" +
             "<FIELD Name=\"Amount\" DataType=\"Decimal\" Length=\"10\" Quoted=\"True\" Alignment=\"AlignLeft\" />" +
@@ -204,6 +204,26 @@ namespace Brilerex.Utilities.FileParser.Tests
         }
 
         [Fact]
+        public void NewTableIsOfferedAgainOnceNoTableIsLeft()
+        {
+            using (SchemaEditor editor = NewEditorWithFields(0))
+            {
+                TreeView tree = Find<TreeView>(editor, "tablesTreeView");
+                ContextMenuStrip menu = tree.ContextMenuStrip;
+                Find<TextBox>(editor, "lineMarkerTextBox").Text = string.Empty;
+                Assert.True(editor.ValidateChildren());
+                menu.Show(tree, 0, 0);
+                Assert.False(menu.Items["newTableStripMenuItem"].Enabled);
+                menu.Close();
+
+                ClickMenu(tree, "deleteTableStripMenuItem");
+                menu.Show(tree, 0, 0);
+                Assert.True(menu.Items["newTableStripMenuItem"].Enabled);
+                menu.Close();
+            }
+        }
+
+        [Fact]
         public void FieldsAreAddedEditedMovedAndDeleted()
         {
             using (SchemaEditor editor = NewEditorWithFields(3))
@@ -213,6 +233,7 @@ namespace Brilerex.Utilities.FileParser.Tests
                 Find<RadioButton>(editor, "fixedWidthRadioButton").Checked = true;
                 Assert.Equal(new[] { "Field1", "Field2", "Field3" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
 
+                Assert.False(Edit(grid, 0, 1, " "));
                 Assert.False(Edit(grid, 0, 1, "Field1"));
                 Assert.Equal("Field names must be unique.", grid.Rows[1].ErrorText);
                 Assert.True(Edit(grid, 0, 1, "Amount"));

@@ -31,6 +31,16 @@ namespace Brilerex.Utilities.FileParser.Tests
         }
 
         [Fact]
+        public void CommentsInTheSchemaAreSkipped()
+        {
+            File.WriteAllText(file, "<FILE><!-- orders --><TABLE Name='A'><!-- id --><FIELD Name='X' /></TABLE></FILE>");
+
+            TableDescriptor table = Assert.Single(new TextFieldSchema(file).TableDescriptors);
+
+            Assert.Equal("X", Assert.Single(table.TextFields).Name);
+        }
+
+        [Fact]
         public void OnlyOneTableMayGoWithoutAMarker()
         {
             TextFieldSchema schema = new TextFieldSchema();
